@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Data;
-using OpenNETCF.Windows.Forms;
 using OpenNETCF.Win32;
 using AnimatedClock;
 using System.Runtime.InteropServices;
@@ -55,6 +54,33 @@ namespace briroFen
 		}
 
 		
+
+		public Form1()
+		{
+			InitializeComponent();
+			this.pb1 = new System.Windows.Forms.PictureBox();
+			this.pb2 = new System.Windows.Forms.PictureBox();
+			this.pb3 = new System.Windows.Forms.PictureBox();
+			this.pb4 = new System.Windows.Forms.PictureBox();
+			this.pb5 = new System.Windows.Forms.PictureBox();
+			this.pb6 = new System.Windows.Forms.PictureBox();
+			this.pb7 = new System.Windows.Forms.PictureBox();
+			this.pb8 = new System.Windows.Forms.PictureBox();
+			this.pb9 = new System.Windows.Forms.PictureBox();
+			this.pb10 = new System.Windows.Forms.PictureBox();
+			this.pbFrames = new System.Windows.Forms.PictureBox();
+			this.pbDays = new System.Windows.Forms.PictureBox();
+			this.pbHours = new System.Windows.Forms.PictureBox();
+			this.pbMin = new System.Windows.Forms.PictureBox();
+			this.pbSec = new System.Windows.Forms.PictureBox();
+			time = new AnimatedTime();
+			Licence = new Registry();
+			Licence.RegProgram("TRIAL");
+			NewYearTime = new DateTime(DateTime.Now.Year + 1, 1, 1);
+			horizontal = 8;
+			space = 15;
+			Reg();
+		}
 
 		protected override void Dispose(bool disposing)
 		{
