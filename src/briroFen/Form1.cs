@@ -73,10 +73,13 @@ namespace briroFen
 			this.pbHours = new System.Windows.Forms.PictureBox();
 			this.pbMin = new System.Windows.Forms.PictureBox();
 			this.pbSec = new System.Windows.Forms.PictureBox();
+			NewYearTime = new DateTime(DateTime.Now.Year + 1, 1, 1);
 			time = new AnimatedTime();
+			Size digit = time.GesSecondsInBmp(NewYearTime)[0].Size;
+			foreach (PictureBox pb in new PictureBox[] { pb1, pb2, pb3, pb4, pb6, pb7, pb9, pb10 })
+				pb.Size = digit;
 			Licence = new Registry();
 			Licence.RegProgram("TRIAL");
-			NewYearTime = new DateTime(DateTime.Now.Year + 1, 1, 1);
 			horizontal = 8;
 			space = 15;
 			Reg();
