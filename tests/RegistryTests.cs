@@ -31,7 +31,8 @@ namespace briroFen.Tests
 				DateTime day = new DateTime(2005, 3, 10);
 				Assert.True(licence.CheckStartDate(day));
 				Assert.False(licence.CheckStartDate(day.AddDays(-1)));
-				Assert.True(licence.CheckStartDate(day));
+				// still refused: the refusal kept the stored date
+				Assert.False(licence.CheckStartDate(day.AddDays(-1)));
 				Assert.True(licence.CheckStartDate(day.AddDays(1)));
 				Assert.False(licence.CheckStartDate(day));
 			}
