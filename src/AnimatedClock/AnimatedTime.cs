@@ -86,7 +86,12 @@ namespace AnimatedClock
 		Bitmap[] GetPair(int value)
 		{
 			if (value > 99) return new Bitmap[2];
-			return new Bitmap[] { GetText((value / 10).ToString(), 22, 33, 20), GetText((value % 10).ToString(), 22, 33, 20) };
+			return new Bitmap[] { GetDigit(value / 10), GetDigit(value % 10) };
+		}
+
+		Bitmap GetDigit(int digit)
+		{
+			return GetText(digit.ToString(), 22, 33, 20);
 		}
 
 		Bitmap GetWord(string word)
