@@ -150,7 +150,7 @@ namespace briroFen
 
             pbDays.Size = new Size(time.GetDayWord(NewYearTime).Width, time.GetDayWord(NewYearTime).Height);
             pbHours.Size = new Size(time.GetHoursWord().Width,time.GetHoursWord().Height);
-            pbMin.Size = new Size(time.GetMinWord().Width, time.GetHoursWord().Height);
+            pbMin.Size = new Size(time.GetMinWord().Width, time.GetMinWord().Height);
             pbSec.Size = new Size(time.GetSecWord().Width,time.GetSecWord().Height);
 
             
@@ -318,18 +318,20 @@ namespace briroFen
                 timer3.Enabled = true;
             }
             object backlightAc = null, back = null;
-            RegistryKey rkReg = OpenNETCF.Win32.Registry.CurrentUser;
+            RegistryKey rkReg = OpenNETCF.Win32.Registry.CurrentUser, rkBacklight = null;
             try
             {
-                backlightAc = rkReg.OpenSubKey(@"ControlPanel\Backlight").GetValue("OnOffBatt");
+                rkBacklight = rkReg.OpenSubKey(@"ControlPanel\Backlight");
+                backlightAc = rkBacklight.GetValue("OnOffBatt");
             }
             catch{}
             try
             {
-                back = rkReg.OpenSubKey(@"ControlPanel\Backlight").GetValue("OnOff");
+                back = rkBacklight.GetValue("OnOff");
 
             }
             catch { }
+            if (rkBacklight != null) rkBacklight.Close();
             if ((backlightAc != null) && ((int)backlightAc == 0))
             {
                 this.Show();

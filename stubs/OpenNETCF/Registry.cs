@@ -47,5 +47,10 @@ namespace OpenNETCF.Win32
 			key.SetValue(name, value);
 			key.Flush();
 		}
+
+		public void Close()
+		{
+			key.Close();
+		}
 	}
 }
