@@ -18,7 +18,7 @@ namespace briroFen.Tests
 		{
 			AnimatedTime time = new AnimatedTime();
 			DateTime target = In(new TimeSpan(10, 2, 31, 20));
-			Bitmap[] days = time.GetDaysInBmp(target), hours = time.GetHoursInBmp(target), min = time.GetMinutesInBmp(target), sec = time.GesSecondsInBmp(target);
+			Bitmap[] days = time.GetDaysInBmp(target), hours = time.GetHoursInBmp(target), min = time.GetMinutesInBmp(target), sec = time.GetSecondsInBmp(target);
 			// 10 02 31 20: ones, zeros, twos and the three are each one bitmap
 			Assert.Same(days[0], min[1]);
 			Assert.Same(days[1], hours[0]);

@@ -38,7 +38,7 @@ namespace briroFen.Tests
 				{
 					second = DateTime.Now.Second;
 					Call(form, "timerDrawDigits_Tick");
-					expected = new Bitmap[][] { time.GetDaysInBmp(newYear), time.GetHoursInBmp(newYear), time.GetMinutesInBmp(newYear), time.GesSecondsInBmp(newYear) };
+					expected = new Bitmap[][] { time.GetDaysInBmp(newYear), time.GetHoursInBmp(newYear), time.GetMinutesInBmp(newYear), time.GetSecondsInBmp(newYear) };
 				} while (DateTime.Now.Second != second);
 
 				int[] digits = { 1, 2, 3, 4, 6, 7, 9, 10 };

@@ -32,7 +32,7 @@ namespace AnimatedClock
 			return GetPair(GetLeft(target).Minutes);
 		}
 
-		public Bitmap[] GesSecondsInBmp(DateTime target)
+		public Bitmap[] GetSecondsInBmp(DateTime target)
 		{
 			return GetPair(GetLeft(target).Seconds);
 		}

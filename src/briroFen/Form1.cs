@@ -75,7 +75,7 @@ namespace briroFen
 			this.pbSec = new System.Windows.Forms.PictureBox();
 			NewYearTime = new DateTime(DateTime.Now.Year + 1, 1, 1);
 			time = new AnimatedTime();
-			Size digit = time.GesSecondsInBmp(NewYearTime)[0].Size;
+			Size digit = time.GetSecondsInBmp(NewYearTime)[0].Size;
 			foreach (PictureBox pb in new PictureBox[] { pb1, pb2, pb3, pb4, pb6, pb7, pb9, pb10 })
 				pb.Size = digit;
 			Licence = new Registry();
@@ -262,7 +262,7 @@ namespace briroFen
              }
 
              pb8.Location = new Point(pb7.Location.X + pb7.Size.Width + space/3, h);
-             Bitmap[] sec = time.GesSecondsInBmp(NewYearTime);
+             Bitmap[] sec = time.GetSecondsInBmp(NewYearTime);
 
              if ((sec[0] != null) && (sec[1] != null))
              {
