@@ -125,7 +125,6 @@ namespace briroFen
 		}
 		private void Start()
 		{
-            Bitmap dayOfWeek = time.GetDaysInBmp(NewYearTime)[0];
             Bitmap dots = time.GetDots();
             h = this.Size.Height-33;
             pb1.Location = new Point(0, h);
@@ -225,7 +224,6 @@ namespace briroFen
             }
             Bitmap[] day = time.GetDaysInBmp(NewYearTime);
             Bitmap[] hour = time.GetHoursInBmp(NewYearTime);
-            Bitmap dayWord = time.GetDayWord(NewYearTime);
 
            
              if ((day[0] != null)&&(day[1] != null))
