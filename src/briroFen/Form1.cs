@@ -369,11 +369,11 @@ namespace briroFen
 
         private void UnReg()
         {
-            CeRunAppAtEvent(Config.localPath + "\\briroFen.exe", (uint)0);
+            CeRunAppAtEvent(Config.localPath + "\\briroFen.exe", 0);
         }
         private void Reg()
         {
-            CeRunAppAtEvent(Config.localPath + "\\briroFen.exe", (uint)11);
+            CeRunAppAtEvent(Config.localPath + "\\briroFen.exe", 11);
         }
 
     }

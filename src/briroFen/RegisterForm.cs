@@ -94,7 +94,7 @@ namespace briroFen
 
 		private void button2_Click(object sender, System.EventArgs e)
 		{
-            Form1.CeRunAppAtEvent(Config.localPath+"\\briroFen.exe", (uint)0);
+            Form1.CeRunAppAtEvent(Config.localPath+"\\briroFen.exe", 0);
             Application.Exit();
 		}
 
