@@ -86,19 +86,19 @@ namespace briroFen.Tests
 				events.RemoveHandler(load, events[load]);
 				form.Show();
 				Call(form, "Start");
-				Timer digits = Field<Timer>(form, "timerDrawDigits"), background = Field<Timer>(form, "timerDrawBackground"), wake = Field<Timer>(form, "timer3");
+				Timer digits = Field<Timer>(form, "timerDrawDigits"), background = Field<Timer>(form, "timerDrawBackground"), wake = Field<Timer>(form, "timerWake");
 
-				Call(form, "button1_Click");
+				Call(form, "pbExit_Click");
 				Assert.False(form.Visible);
 				Assert.False(digits.Enabled || background.Enabled);
 				Assert.True(wake.Enabled);
 
-				Call(form, "timer3_Tick");
+				Call(form, "timerWake_Tick");
 				Assert.False(form.Visible);
 
 				using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(BacklightKey))
 					key.SetValue("OnOffBatt", 0);
-				Call(form, "timer3_Tick");
+				Call(form, "timerWake_Tick");
 				Assert.True(form.Visible);
 				Assert.True(digits.Enabled && background.Enabled);
 				Assert.False(wake.Enabled);

@@ -41,7 +41,7 @@ namespace briroFen
 		private System.Windows.Forms.PictureBox pbSec;
 		private System.Windows.Forms.Timer timerDrawDigits;
 		private System.Windows.Forms.Timer timerDrawBackground;
-		private System.Windows.Forms.Timer timer3;
+		private System.Windows.Forms.Timer timerWake;
 		private System.Windows.Forms.ContextMenu contextMenu1;
 		private System.Windows.Forms.MenuItem menuItem1;
 
@@ -96,14 +96,14 @@ namespace briroFen
             this.mainMenu1 = new System.Windows.Forms.MainMenu();
             this.timerDrawDigits = new System.Windows.Forms.Timer();
             this.timerDrawBackground = new System.Windows.Forms.Timer();
-            this.timer3 = new System.Windows.Forms.Timer();
+            this.timerWake = new System.Windows.Forms.Timer();
             this.contextMenu1 = new System.Windows.Forms.ContextMenu();
             this.menuItem1 = new System.Windows.Forms.MenuItem();
             this.timerDrawDigits.Tick += new System.EventHandler(this.timerDrawDigits_Tick);
             this.timerDrawBackground.Interval = 200;
             this.timerDrawBackground.Tick += new System.EventHandler(this.timerDrawBackground_Tick);
-            this.timer3.Interval = 5000;
-            this.timer3.Tick += new System.EventHandler(this.timer3_Tick);
+            this.timerWake.Interval = 5000;
+            this.timerWake.Tick += new System.EventHandler(this.timerWake_Tick);
             this.contextMenu1.MenuItems.Add(this.menuItem1);
             this.menuItem1.Text = "Exit";
             this.menuItem1.Click += new System.EventHandler(this.menuItem1_Click);
@@ -160,7 +160,7 @@ namespace briroFen
             PictureBox pbExit = new PictureBox();
             pbExit.Size = new Size(time.GetCloseBtn().Width,time.GetCloseBtn().Height);
             pbExit.Location = new Point(this.Width-pbExit.Size.Width, 0);
-            pbExit.Click+=new EventHandler(button1_Click);
+            pbExit.Click+=new EventHandler(pbExit_Click);
 
             pbExit.Image = time.GetCloseBtn();
 
@@ -305,15 +305,15 @@ namespace briroFen
            
         }
 
-        private void timer3_Tick(object sender, System.EventArgs e)
+        private void timerWake_Tick(object sender, System.EventArgs e)
         {
             if (!Registry.REGISTERED)
             {
-                timer3.Enabled = false;
+                timerWake.Enabled = false;
                 RegisterForm reg = new RegisterForm();
                 reg.ShowDialog();
                 Registry.REGISTERED = this.Licence.CheckPeriod(true);
-                timer3.Enabled = true;
+                timerWake.Enabled = true;
             }
             object backlightAc = null, back = null;
             RegistryKey rkReg = OpenNETCF.Win32.Registry.CurrentUser, rkBacklight = null;
@@ -334,7 +334,7 @@ namespace briroFen
             {
                 this.Show();
                 this.BringToFront();
-                timer3.Enabled = false;
+                timerWake.Enabled = false;
                 timerDrawDigits.Enabled = true;
                 timerDrawBackground.Enabled = true;
                 
@@ -345,19 +345,19 @@ namespace briroFen
 
                     this.Show();
                     this.BringToFront();
-                    timer3.Enabled = false;
+                    timerWake.Enabled = false;
                     timerDrawDigits.Enabled = true;
                     timerDrawBackground.Enabled = true;
                    
                 }
         }
 
-        private void button1_Click(object sender, System.EventArgs e)
+        private void pbExit_Click(object sender, System.EventArgs e)
         {
                  this.Hide();
                  timerDrawDigits.Enabled = false;
                  timerDrawBackground.Enabled = false;
-                 timer3.Enabled = true;
+                 timerWake.Enabled = true;
             
         }
 
