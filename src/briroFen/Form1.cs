@@ -46,7 +46,7 @@ namespace briroFen
 		private System.Windows.Forms.MenuItem menuItem1;
 
         [DllImport("coredll.dll")]
-        public static extern void CeRunAppAtEvent(string path, uint wparam);
+        public static extern void CeRunAppAtEvent(string path, uint whichEvent);
 
 		private void notify_Click(object sender, System.EventArgs e) 
 		{ 
@@ -315,22 +315,22 @@ namespace briroFen
                 Registry.REGISTERED = this.Licence.CheckPeriod(true);
                 timerWake.Enabled = true;
             }
-            object backlightAc = null, back = null;
+            object onOffBatt = null, onOff = null;
             RegistryKey rkReg = OpenNETCF.Win32.Registry.CurrentUser, rkBacklight = null;
             try
             {
                 rkBacklight = rkReg.OpenSubKey(@"ControlPanel\Backlight");
-                backlightAc = rkBacklight.GetValue("OnOffBatt");
+                onOffBatt = rkBacklight.GetValue("OnOffBatt");
             }
             catch{}
             try
             {
-                back = rkBacklight.GetValue("OnOff");
+                onOff = rkBacklight.GetValue("OnOff");
 
             }
             catch { }
             if (rkBacklight != null) rkBacklight.Close();
-            if ((backlightAc != null) && ((int)backlightAc == 0))
+            if ((onOffBatt != null) && ((int)onOffBatt == 0))
             {
                 this.Show();
                 this.BringToFront();
@@ -340,7 +340,7 @@ namespace briroFen
                 
             }
             else
-                if ((back != null) && ((int)back == 0))
+                if ((onOff != null) && ((int)onOff == 0))
                 {
 
                     this.Show();
